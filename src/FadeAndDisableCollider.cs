@@ -14,6 +14,7 @@ public class FadeAndDisableCollider : MonoBehaviour
     /// its own copy.
     /// </summary>
     private Dictionary<Material, Color> originalColors;
+    private bool isFading;
 
     void Start()
     {
@@ -34,16 +35,16 @@ public class FadeAndDisableCollider : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.CompareTag("Player"))
+        if (other.gameObject.CompareTag("Player") && !isFading)
         {
-            // Every player entry starts a new coroutine, so entering again mid-fade runs several
-            // fades together.
+            // An entry while a fade runs is ignored, so fades never overlap.
             StartCoroutine(FadeAndRespawn());
         }
     }
 
     private IEnumerator FadeAndRespawn()
     {
+        isFading = true;
         float currentTime = 0f;
         // A zero fadeOutDuration skips the loop; the SetAlpha(0f) below still applies the final
         // state.
@@ -71,6 +72,7 @@ public class FadeAndDisableCollider : MonoBehaviour
         // Collision returns only once fully opaque, so the platform is never solid while
         // invisible.
         cubeCollider.enabled = true;
+        isFading = false;
     }
 
     private void SetAlpha(float alpha)

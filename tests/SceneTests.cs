@@ -64,7 +64,7 @@ public class SceneTests
     {
         Assert.Contains("alpha 1.00 collider True", Play("enter rock platform", "wait 1.1"));
         Assert.Contains("alpha 0.46 collider True", Play("enter player platform", "wait 0.5"));
-        Assert.Contains("alpha 0.00 collider False", Play("wait 0.6"));
+        Assert.Contains("alpha 0.00 collider False", Play("enter player platform", "wait 0.6"));
         Assert.Contains("alpha 0.00 collider False", Play("wait 1.5"));
         Assert.Contains("alpha 1.00 collider True", Play("wait 1.5"));
     }
